@@ -45,6 +45,7 @@ public class Ads : MonoBehaviour
 
     public void Display_Banner()
     {
+        RequestBanner();
         bannerAd.Show();
     }
 

@@ -14,7 +14,7 @@ public class SaveManager : MonoBehaviour
         SetUpSingleton();
         Instance = this;
         Load();
-        FindObjectOfType<Score>();
+        score = FindObjectOfType<Score>();
     }
     #endregion
     #region Save and Load

@@ -52,6 +52,7 @@ public class SceneLoader : MonoBehaviour
     {
         SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
         SaveManager.Instance.state.ads +=1;
+        SaveManager.Instance.Save();
     }
     #endregion
 
