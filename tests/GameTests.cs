@@ -10,7 +10,7 @@ using Object = UnityEngine.Object;
 
 // Each test starts the game as the start does, from a clean engine, a fresh save folder and a
 // seeded Random, and plays it through the start's commands. The tests of one class run one at a time.
-public class GameTests
+public class GameTests : System.IDisposable
 {
     private const string Colour = "Color_520B3D36";
     private readonly StringWriter output = new StringWriter();
@@ -23,6 +23,8 @@ public class GameTests
         System.Console.SetOut(output);
         Program.Start();
     }
+
+    public void Dispose() => Directory.Delete(PlayerPrefs.folder, true);
 
     private static SaveState State => SaveManager.Instance.state;
     private static SaveState Saved => Helper.Deserialize<SaveState>(PlayerPrefs.GetString("save"));
