@@ -19,6 +19,12 @@ public class Ads : MonoBehaviour
         rewardAd.OnAdClosed += HandleRewardBasedVideoClosed;
     }
 
+    void OnDestroy()
+    {
+        rewardAd.OnAdRewarded -= HandleRewardBasedVideoRewarded;
+        rewardAd.OnAdClosed -= HandleRewardBasedVideoClosed;
+    }
+
     private void RequestBanner()
     {
         string id = "ca-app-pub-3940256099942544/6300978111";

@@ -12,9 +12,8 @@ public class SaveManager : MonoBehaviour
     void Awake() 
     {
         SetUpSingleton();
-        Instance = this;
         Load();
-        score = FindObjectOfType<Score>();
+        Instance.score = FindObjectOfType<Score>();
     }
     #endregion
     #region Save and Load
@@ -47,6 +46,7 @@ public class SaveManager : MonoBehaviour
         }
         else
         {
+            Instance = this;
             DontDestroyOnLoad(gameObject);
         }
     }
@@ -142,6 +142,7 @@ public class SaveManager : MonoBehaviour
     public void ResetSaveFile()
     {
         PlayerPrefs.DeleteKey("save");
+        state = new SaveState();
     }
     #region High Score and Gold
     public void SetHighScore() 

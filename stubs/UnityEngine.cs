@@ -485,16 +485,30 @@ namespace UnityEngine
                 timed.Remove(d);
                 d.obj.destroyed = true;
             }
+            Sweep();
             Input.touchCount = 0;
             Input.keyDown = null;
             if (SceneManager.pending is int index)
             {
                 SceneManager.pending = null;
                 objects.ForEach(g => g.destroyed |= !g.kept);
-                objects.RemoveAll(g => g.destroyed);
+                Sweep();
                 SceneManager.active = index;
                 SceneManager.scenes[index]();
                 Awaken(Live());
+            }
+        }
+
+        // What was destroyed leaves the scene at the frame's end, and what had awoken hears OnDestroy.
+        private static void Sweep()
+        {
+            foreach (GameObject g in objects.Where(g => g.destroyed).ToArray())
+            {
+                objects.Remove(g);
+                foreach (MonoBehaviour b in g.components.OfType<MonoBehaviour>().Where(b => b.awoken))
+                {
+                    b.Call("OnDestroy");
+                }
             }
         }
 

@@ -44,7 +44,7 @@ public class GameTests : System.IDisposable
     private int Printed(string text) => output.ToString().Split(text).Length - 1;
 
     [Fact]
-    public void ASaveIsReadBackByTheNextSceneAndResetRemovesIt()
+    public void TheSaveOutlivesItsScenesIsReadBackAtTheNextStartAndResetStartsAfresh()
     {
         Assert.True(Saved.hasAds && Saved.opti && Saved.musicPlaying);
         Assert.Equal(1, Saved.level);
@@ -54,13 +54,18 @@ public class GameTests : System.IDisposable
             fields[i].SetValue(State, fields[i].FieldType == typeof(bool) ? !(bool)fields[i].GetValue(State) : i + 2);
         }
         SaveState written = State;
-        SaveManager.Instance.Save();
+        SaveManager manager = SaveManager.Instance;
+        manager.Save();
         Run("click Shop");
+        Assert.Same(manager, SaveManager.Instance);
+        Assert.True(manager.gameObject.activeInHierarchy);
+        Engine.Reset();
+        Program.Start();
         Assert.NotSame(written, State);
         Assert.All(fields, f => Assert.Equal(f.GetValue(written), f.GetValue(State)));
         SaveManager.Instance.ResetSaveFile();
         Assert.False(PlayerPrefs.HasKey("save"));
-        Run("click Menu");
+        Run("click Music");
         Assert.Equal(1, Saved.level);
     }
 
