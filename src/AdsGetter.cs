@@ -6,7 +6,7 @@ public class AdsGetter : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        ads = (Ads)FindObjectOfType(typeof(Ads));
+        ads = FindObjectOfType<Ads>();
     }
 
     public void DisplayRewardVideo()

@@ -20,6 +20,6 @@ public class Camera : MonoBehaviour
 
     public void SetCameraspeed()
     {
-        cameraSpeed = (score.GetScore()) / 10 + startSpeed;
+        cameraSpeed = score.GetScore() / 10 + startSpeed;
     }
 }

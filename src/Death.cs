@@ -42,7 +42,7 @@ public class Death : MonoBehaviour
     public void Restart()
     {
         player.GetComponent<Transform>().position = new Vector3(0, 7, 3.65f);
-        player.GetComponent<Rigidbody>().velocity = new Vector3(0, 5, 0); ;
+        player.GetComponent<Rigidbody>().velocity = new Vector3(0, 5, 0);
         deathScreen.SetActive(false);
         pauseMenu.SetActive(true);
         Time.timeScale = 1;

@@ -28,7 +28,7 @@ public class ParticleEffects : MonoBehaviour
 
     private IEnumerator EmitParticle()
     {
-        particleEffect.Emit((emissionRate));
+        particleEffect.Emit(emissionRate);
         yield return new WaitForSeconds(timeBetweenEmissions);
         StartCoroutine(EmitParticle());
     }

@@ -58,11 +58,6 @@ namespace UnityEngine
             return FindObjectsOfType<T>().FirstOrDefault();
         }
 
-        public static Object FindObjectOfType(Type type)
-        {
-            return FindObjectsOfType(type).FirstOrDefault();
-        }
-
         public static T[] FindObjectsOfType<T>() where T : Component
         {
             return Engine.Live().OfType<T>().ToArray();
