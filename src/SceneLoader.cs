@@ -11,7 +11,6 @@ public class SceneLoader : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        Player player = FindObjectOfType<Player>();
         pauseMenu.SetActive(false);
         isPaused = false;
         Time.timeScale = 1;
