@@ -42,11 +42,11 @@ public class Shop : MonoBehaviour
     }
 
     void Update() {
-        Quaternion currTransform = boxObj.transform.rotation;
+        Quaternion currRotation = boxObj.transform.rotation;
         timePassed += Time.deltaTime / 5f;
         // Quaternion components lie in -1..1, so each axis turns 1 to 3 degrees every frame, not
         // scaled by Time.deltaTime.
-        boxObj.transform.Rotate(new Vector3(currTransform.x + 2f, currTransform.y + 2f , currTransform.z + 2f));
+        boxObj.transform.Rotate(new Vector3(currRotation.x + 2f, currRotation.y + 2f , currRotation.z + 2f));
     }
 
 
@@ -81,7 +81,7 @@ public class Shop : MonoBehaviour
             int currentIndex = i;
             Button button = t.GetComponent<Button>();
             button.onClick.AddListener(()=>{
-                OnTrailSelect(currentIndex);
+                OnTextureSelect(currentIndex);
                 
             });
             i++;
@@ -89,7 +89,7 @@ public class Shop : MonoBehaviour
     }
 
     //updates texture buy set text when new tile is selected, from listener 
-    private void OnTrailSelect(int currentIndex) {
+    private void OnTextureSelect(int currentIndex) {
         // Stored before the label update so the buy/set button acts on this tile.
         selectedTextureIndex = currentIndex;
         if (SaveManager.Instance.IsTextureOwned(currentIndex)) {
